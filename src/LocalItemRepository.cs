@@ -345,7 +345,7 @@ namespace Emby.Client.Db
                     await context.SaveChangesAsync();
                 }
 
-                return localItem.AsLocalItem();
+                return localItem?.AsLocalItem();
             }
         }
 
