@@ -55,6 +55,28 @@ namespace Emby.Client.Db.Tests
         }
 
         [Fact]
+        public async Task ActionWithoutDateIsReadBackAheadOfUtc()
+        {
+            string zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                var action = Action("a1");
+                action.Date = null;
+                await repository.AddUserAction("a1", action);
+
+                Assert.Null((await repository.GetUserAction("a1")).Date);
+                Assert.Single(await repository.GetByServerId(Server));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
+        }
+
+        [Fact]
         public async Task DeletesOneManyAndAll()
         {
             foreach (var id in new[] { "a1", "a2", "a3", "a4" })

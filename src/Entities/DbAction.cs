@@ -83,13 +83,13 @@ public class DbAction
     public UserAction ToUserAction()
     {
         // The DateTimeOffset constructor reads Date's Kind; the stored value is local time, so the
-        // local offset is attached. Converting DateTime.MinValue in a zone ahead of UTC can throw,
-        // because the UTC instant falls before the earliest valid value.
+        // local offset is attached. DateTime.MinValue, stored for a missing Date, is read back as
+        // no Date.
         return new UserAction
         {
             Id = Id,
             ItemId = ItemId,
-            Date = new DateTimeOffset(Date),
+            Date = Date == DateTime.MinValue ? (DateTimeOffset?)null : new DateTimeOffset(Date),
             PositionTicks = PositionTicks,
             ServerId = ServerId,
             Type = Type,
