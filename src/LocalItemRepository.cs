@@ -218,7 +218,7 @@ namespace Emby.Client.Db
         {
             // Distinct relies on ItemIdWithPath equality. The result keeps the order of the ids
             // that were found.
-            return (from localItem in await this.GetLibraryItemsByIds(serverId, ids) select this.CreateItemIdWithPath(localItem)).Distinct().ToList();
+            return (from localItem in await GetLibraryItemsByIds(serverId, ids) select CreateItemIdWithPath(localItem)).Distinct().ToList();
         }
 
         /// <summary>
@@ -379,7 +379,7 @@ namespace Emby.Client.Db
                 // using the key carried inside the item. The serverGuid and id parameters are not
                 // used to locate the row. If no row matches the key, SaveChanges throws a
                 // concurrency exception.
-                context.Entry(item.AsDbItem()).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
+                context.Entry(item.AsDbItem()).State = EntityState.Modified;
                 await context.SaveChangesAsync();
             }
         }
