@@ -284,8 +284,7 @@ namespace Emby.Client.Db
             {
                 // The distinct set of item types stored for this server. A server with no rows
                 // gives an empty list.
-                var res = await context.LocalItems.Where(item => item.ServerId == serverId).Select(item => item.ItemType).Distinct().ToListAsync();
-                return res;
+                return await context.LocalItems.Where(item => item.ServerId == serverId).Select(item => item.ItemType).Distinct().ToListAsync();
             }
         }
 

@@ -188,7 +188,7 @@ public class DbItem
     {
         // Dereferences localItem.Item with no null check, so an item with no Item throws
         // NullReferenceException here.
-        var dbItem = new DbItem
+        return new DbItem
         {
             Id = localItem.Id,
             ServerId = localItem.ServerId.LowerGuidPartAsLong(),
@@ -216,8 +216,6 @@ public class DbItem
             SortName = localItem.Item.SortName,
             ItemBlob = LocalDataContext.JsonSerializer.SerializeToString(localItem.Item)
         };
-
-        return dbItem;
     }
 }
 }
